@@ -59,12 +59,12 @@ namespace SessionTimer
             InitializeComponent();
             // Runs after the controls exist and before the stage window is created, so
             // ApplySession below starts with the saved values. Restoring Always On Top here fires
-            // its handler while displayForm is still null, so the stage window is not updated by
-            // that change.
+            // its handler while displayForm is still null, so the value is handed on below.
             LoadSettings();
 
             displayForm = new FormDisplay();
             displayForm.Show();
+            displayForm.SetAlwaysOnTop(chkAlwaysOnTop.Checked);
 
             ApplySession();
         }

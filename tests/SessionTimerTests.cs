@@ -239,6 +239,7 @@ namespace SessionTimer.Tests
             Assert.False(Find("On Warning").Enabled);
             Assert.False(((CheckBox)Find("On Warning")).Checked);
             Assert.True(((CheckBox)Find("Always On Top")).Checked);
+            Assert.True(stage.TopMost);
             Assert.Equal("Windows Unlock.wav", Field<ComboBox>(panel, "cmbSoundTimesUp").Text);
         }
 
@@ -269,6 +270,7 @@ namespace SessionTimer.Tests
         {
             CheckBox onTop = (CheckBox)Find("Always On Top");
             onTop.Checked = true;
+            Assert.True(stage.TopMost);
             onTop.Checked = false;
             Assert.False(stage.TopMost);
         }
