@@ -61,11 +61,11 @@ namespace SessionTimer
             this.TopMost         = false;
             this.StartPosition   = FormStartPosition.Manual;
 
-            // Outer border panel
+            // Outer panel; transparent, so the form's state colour shows as the stage background
             var borderPanel = new Panel
             {
                 Dock      = DockStyle.Fill,
-                BackColor = Color.FromArgb(45, 45, 45),
+                BackColor = Color.Transparent,
                 Padding   = new Padding(0)
             };
             this.Controls.Add(borderPanel);

@@ -164,6 +164,12 @@ namespace SessionTimer.Tests
             Tick(1);
             Assert.Equal("TIME'S UP", Status);
             Assert.Equal(Color.FromArgb(180, 0, 0), stage.BackColor);
+            Label digits = Field<Label>(stage, "lblTimer");
+            using (Bitmap shown = new Bitmap(digits.Width, digits.Height))
+            {
+                digits.DrawToBitmap(shown, new Rectangle(Point.Empty, digits.Size));
+                Assert.Equal(Color.FromArgb(180, 0, 0).ToArgb(), shown.GetPixel(3, 3).ToArgb());
+            }
             Assert.False(stage.IsRunning);
 
             // A finished session does not start again until it is reset.
