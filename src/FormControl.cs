@@ -334,7 +334,7 @@ namespace SessionTimer
             // last shown time.
             if (displayForm != null && !displayForm.IsDisposed)
             {
-                lblCurrentTime.Text = displayForm.lblTimerText;
+                lblCurrentTime.Text = displayForm.TimerText;
                 lblCurrentTime.ForeColor = displayForm.TimerColor;
             }
         }

@@ -32,7 +32,7 @@ namespace SessionTimer
         private readonly Color FG_CRITICAL  = Color.FromArgb(255, 0, 0);
         private readonly Color BG_TIMESUP   = Color.FromArgb(180, 0, 0);
 
-        public string lblTimerText { get { return lblTimer != null ? lblTimer.Text : "00:00"; } }
+        public string TimerText { get { return lblTimer != null ? lblTimer.Text : "00:00"; } }
         public Color TimerColor { get { return lblTimer != null ? lblTimer.ForeColor : userTimerColor; } }
         public bool IsRunning { get { return isRunning; } }
 

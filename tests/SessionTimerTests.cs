@@ -98,7 +98,7 @@ namespace SessionTimer.Tests
         public void StartOpensTheStageWithTheDefaultSession()
         {
             Assert.True(stage.Visible);
-            Assert.Equal("05:00", stage.lblTimerText);
+            Assert.Equal("05:00", stage.TimerText);
             Assert.False(stage.IsRunning);
         }
 
@@ -106,14 +106,14 @@ namespace SessionTimer.Tests
         public void AppliedSessionLengthLoadsTheStage()
         {
             Apply("10 minutes");
-            Assert.Equal("10:00", stage.lblTimerText);
+            Assert.Equal("10:00", stage.TimerText);
 
             Apply("Custom...", "7");
             Assert.True(Field<TextBox>(panel, "txtCustomMinutes").Visible);
-            Assert.Equal("07:00", stage.lblTimerText);
+            Assert.Equal("07:00", stage.TimerText);
 
             Apply("Custom...", "abc");
-            Assert.Equal("07:00", stage.lblTimerText);
+            Assert.Equal("07:00", stage.TimerText);
         }
 
         [Fact]
@@ -122,7 +122,7 @@ namespace SessionTimer.Tests
             Click("START");
             Assert.True(stage.IsRunning);
             Tick(1);
-            Assert.Equal("04:59", stage.lblTimerText);
+            Assert.Equal("04:59", stage.TimerText);
 
             Click("PAUSE");
             Assert.False(stage.IsRunning);
@@ -131,11 +131,11 @@ namespace SessionTimer.Tests
             Click("START");
             Assert.Equal("", Status);
             Tick(1);
-            Assert.Equal("04:58", stage.lblTimerText);
+            Assert.Equal("04:58", stage.TimerText);
 
             Click("RESET");
             Assert.False(stage.IsRunning);
-            Assert.Equal("05:00", stage.lblTimerText);
+            Assert.Equal("05:00", stage.TimerText);
         }
 
         [Fact]
@@ -147,7 +147,7 @@ namespace SessionTimer.Tests
             Assert.Equal(Color.FromArgb(0, 255, 0), stage.TimerColor);
 
             Tick(1);
-            Assert.Equal("02:00", stage.lblTimerText);
+            Assert.Equal("02:00", stage.TimerText);
             Assert.Equal("TIME RUNNING LOW", Status);
             Assert.Equal(Color.FromArgb(255, 195, 0), stage.TimerColor);
 
@@ -159,7 +159,7 @@ namespace SessionTimer.Tests
             Assert.Contains(Color.FromArgb(255, 0, 0), new[] { first, stage.TimerColor });
 
             Tick(29);
-            Assert.Equal("00:00", stage.lblTimerText);
+            Assert.Equal("00:00", stage.TimerText);
             Assert.Equal("FINISHING SOON", Status);
             Tick(1);
             Assert.Equal("TIME'S UP", Status);
@@ -239,7 +239,7 @@ namespace SessionTimer.Tests
 
             Open();
             Assert.Equal("Custom...", Field<ComboBox>(panel, "cmbDuration").Text);
-            Assert.Equal("12:00", stage.lblTimerText);
+            Assert.Equal("12:00", stage.TimerText);
             Assert.Equal(7, Field<NumericUpDown>(panel, "nudWarning").Value);
             Assert.False(((CheckBox)Find("Enable Sounds")).Checked);
             Assert.False(Find("On Warning").Enabled);
@@ -255,7 +255,7 @@ namespace SessionTimer.Tests
             panel.Close();
             File.WriteAllLines(SettingsFile, new[] { "junk", "DurationIndex=99", "WarnMins=45", "SoundWarning=missing.wav" });
             Open();
-            Assert.Equal("05:00", stage.lblTimerText);
+            Assert.Equal("05:00", stage.TimerText);
             Assert.Equal(30, Field<NumericUpDown>(panel, "nudWarning").Value);
             Assert.Equal("Windows Notify System Generic.wav", Field<ComboBox>(panel, "cmbSoundWarning").Text);
 
@@ -268,7 +268,7 @@ namespace SessionTimer.Tests
             File.WriteAllText(SettingsFile, "DurationIndex=8");
             using (File.Open(SettingsFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
                 Open();
-            Assert.Equal("05:00", stage.lblTimerText);
+            Assert.Equal("05:00", stage.TimerText);
         }
 
         [Fact]
