@@ -144,18 +144,14 @@ namespace SessionTimer
                 isDragging = true;
                 // Stores the press point in screen coordinates so that moves reported by different
                 // child controls compare on one scale.
-                dragStartScreen = (sender as Control) != null && (sender as Control) != this
-                    ? (sender as Control).PointToScreen(e.Location)
-                    : this.PointToScreen(e.Location);
+                dragStartScreen = ((Control)sender).PointToScreen(e.Location);
             }
         }
 
         private void Form_MouseMove(object sender, MouseEventArgs e)
         {
             if (!isDragging) return;
-            Point cur = (sender as Control) != null && (sender as Control) != this
-                ? (sender as Control).PointToScreen(e.Location)
-                : this.PointToScreen(e.Location);
+            Point cur = ((Control)sender).PointToScreen(e.Location);
             // Moves the form by the screen delta since the last event, then rebases on the current
             // point so each step adds only the new movement.
             this.Location = new Point(
