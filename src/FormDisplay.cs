@@ -264,7 +264,7 @@ namespace SessionTimer
             // Loads the duration without starting; StartTimer must be called to begin counting.
             totalSeconds = durationSeconds; remainingSeconds = durationSeconds; warningThresholdSeconds = warnSecs;
             // A null config falls back to the defaults, so soundCfg is never null.
-            soundCfg = cfg != null ? cfg : new SoundConfig();
+            soundCfg = cfg ?? new SoundConfig();
             // Clearing the flags lets every alert fire again in the new session.
             warningSoundPlayed = false; criticalSoundPlayed = false; timesUpSoundPlayed = false;
             isRunning = false; countdownTimer.Stop();
