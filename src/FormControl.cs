@@ -494,7 +494,7 @@ namespace SessionTimer
                 {
                     decimal d;
                     if (decimal.TryParse(val, out d))
-                        nudWarning.Value = Math.Max(1, Math.Min(30, d));
+                        nudWarning.Value = Math.Max(nudWarning.Minimum, Math.Min(nudWarning.Maximum, d));
                 }
                 // Only the exact text "True", which is what bool.ToString writes, checks the box.
                 // Any other value unchecks it. Setting chkSound also fires its handler, so the
