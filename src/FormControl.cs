@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Media;
 using System.Windows.Forms;
-using Microsoft.VisualBasic;
 
 namespace SessionTimer
 {
