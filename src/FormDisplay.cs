@@ -100,7 +100,7 @@ namespace SessionTimer
                 BackColor = Color.Transparent,
                 Font      = new Font("Arial Black", 40F, FontStyle.Bold),
                 TextAlign = ContentAlignment.MiddleCenter,
-                Dock      = System.Windows.Forms.DockStyle.Fill,
+                Dock      = DockStyle.Fill,
                 AutoSize  = false
             };
             AttachDrag(lblTimer);
