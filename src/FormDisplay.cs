@@ -62,13 +62,13 @@ namespace SessionTimer
             this.StartPosition   = FormStartPosition.Manual;
 
             // Outer panel; transparent, so the form's state colour shows as the stage background
-            var borderPanel = new Panel
+            var outerPanel = new Panel
             {
                 Dock      = DockStyle.Fill,
                 BackColor = Color.Transparent,
                 Padding   = new Padding(0)
             };
-            this.Controls.Add(borderPanel);
+            this.Controls.Add(outerPanel);
 
             // Title strip
             var titleStrip = new Panel
@@ -90,7 +90,7 @@ namespace SessionTimer
             };
             AttachDrag(labelTitle);
             titleStrip.Controls.Add(labelTitle);
-            borderPanel.Controls.Add(titleStrip);
+            outerPanel.Controls.Add(titleStrip);
 
             // Main timer label — fills everything below the title strip
             lblTimer = new Label
@@ -104,7 +104,7 @@ namespace SessionTimer
                 AutoSize  = false
             };
             AttachDrag(lblTimer);
-            borderPanel.Controls.Add(lblTimer);
+            outerPanel.Controls.Add(lblTimer);
 
             // Status label at bottom
             lblStatus = new Label
@@ -118,7 +118,7 @@ namespace SessionTimer
                 Height    = 16,
                 Visible   = false
             };
-            borderPanel.Controls.Add(lblStatus);
+            outerPanel.Controls.Add(lblStatus);
 
             titleStrip.BringToFront();
             lblTimer.BringToFront();
